@@ -1,6 +1,7 @@
 using Microsoft.Toolkit.Uwp.Notifications;
 using Windows.Data.Xml.Dom;
 using Windows.UI.Notifications;
+using ToolkitActivationType = Microsoft.Toolkit.Uwp.Notifications.ToastActivationType;
 
 namespace MIRIVO.Cross.CommonLib.Notification
 {
@@ -116,7 +117,7 @@ namespace MIRIVO.Cross.CommonLib.Notification
                             // Background activation sends btnCmd plus the selected item id (under
                             // the selectionBoxGroup key) to the background handler without
                             // bringing the app forward.
-                            ActivationType = ToastActivationType.Background
+                            ActivationType = ToolkitActivationType.Background
                         }
                     }
                 }
@@ -190,11 +191,11 @@ namespace MIRIVO.Cross.CommonLib.Notification
                     {
                         new ToastButton (btn1Content, cmd1.ToString())
                         {
-                            ActivationType = cmd1ActivationType,
+                            ActivationType = (ToolkitActivationType)cmd1ActivationType,
                         },
                         new ToastButton (btn2Content, cmd2.ToString())
                         {
-                            ActivationType = cmd2ActivationType,
+                            ActivationType = (ToolkitActivationType)cmd2ActivationType,
                         },
                     }
                 }
@@ -246,15 +247,15 @@ namespace MIRIVO.Cross.CommonLib.Notification
                     {
                         new ToastButton (btn1Content, cmd1.ToString())
                         {
-                            ActivationType = cmd1ActivationType,
+                            ActivationType = (ToolkitActivationType)cmd1ActivationType,
                         },
                         new ToastButton (btn2Content, cmd2.ToString())
                         {
-                            ActivationType = cmd2ActivationType,
+                            ActivationType = (ToolkitActivationType)cmd2ActivationType,
                         },
                         new ToastButton (btn3Content, cmd3.ToString())
                         {
-                            ActivationType = cmd3ActivationType,
+                            ActivationType = (ToolkitActivationType)cmd3ActivationType,
                         }
                     }
                 }
@@ -277,9 +278,9 @@ namespace MIRIVO.Cross.CommonLib.Notification
                 // Add title and content text
                 .AddText(topicString)
                 .AddText(message)
-                .AddButton(btn1Content, cmd1ActivationType, cmd1.ToString(), btn1IconUri)
-                .AddButton(btn2Content, cmd2ActivationType, cmd2.ToString(), btn2IconUri)
-                .AddButton(btn3Content, cmd3ActivationType, cmd3.ToString(), btn3IconUri)
+                .AddButton(btn1Content, (ToolkitActivationType)cmd1ActivationType, cmd1.ToString(), btn1IconUri)
+                .AddButton(btn2Content, (ToolkitActivationType)cmd2ActivationType, cmd2.ToString(), btn2IconUri)
+                .AddButton(btn3Content, (ToolkitActivationType)cmd3ActivationType, cmd3.ToString(), btn3IconUri)
                 .GetToastContent();
             // Launch and Scenario are set after GetToastContent because this chain does not set
             // them; the scenario can change how long the toast stays and how it is shown.

@@ -8,6 +8,14 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
     /// </summary>
     public class Errors
     {
+        /// <summary>
+        /// Firmware return codes; 0 means the command succeeded.
+        /// </summary>
+        public enum ErrorCode
+        {
+            NoError = 0
+        }
+
         public static int NotSupportCoolSense { get { return notSupportCoolSense; } }
         public static int InvalidCoolSenseData { get { return invalidCoolSenseData; } }
         public static int NotSupportAccelerometer { get { return notSupportAccelerometer; } }
@@ -83,8 +91,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                 {
                     msg += string.Format("{0}  ", item);
                 }
-                // Level 1 is below the threshold, so this message is never pushed.
-                RaiseError(msg, 1);
+                RaiseError(msg, raiselevel);
             }
         }
     }

@@ -151,18 +151,9 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
              });
             appTask.Wait();
 
-            // This map has only the four known values, so the log line below throws for any other
-            // mode after the state has already been stored.
-            Dictionary<int, string> enumDictionary = new Dictionary<int, string>()
-            {
-                [(int)ThermalProfileModeEnum.Performance] = ThermalProfileModeEnum.Performance.ToString(),
-                [(int)ThermalProfileModeEnum.Recommended] = ThermalProfileModeEnum.Recommended.ToString(),
-                [(int)ThermalProfileModeEnum.Cool] = ThermalProfileModeEnum.Cool.ToString(),
-                [(int)ThermalProfileModeEnum.Quiet] = ThermalProfileModeEnum.Quiet.ToString()
-            };
-
+            // Logs the mode as stored above, so a value outside 0 to 3 shows as Cool.
             LoggingHelper.Log("SetThermalControlMode = "
-                    + enumDictionary[mode].ToString(), LoggingLevel.Information);
+                    + MIRIVO.Cross.CommonLib.AppData.ThermalProfileStorageDataHelper.ThermalMode, LoggingLevel.Information);
             return true;
         }
 

@@ -1,0 +1,7 @@
+namespace MIRIVO.Cross.SmartSensing
+{
+    public class DisplaySettings
+    {
+        public bool IsPartialDisplyOn { get; set; }
+    }
+}

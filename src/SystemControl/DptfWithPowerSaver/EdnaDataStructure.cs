@@ -1,0 +1,6 @@
+namespace MIRIVO.Cross.SystemControl.DptfWithPowerSaver
+{
+    public class EdnaDataStructure
+    {
+    }
+}
