@@ -67,7 +67,7 @@ namespace MIRIVO.Cross.CommonLib.Tests
             Assert.Contains(events, item => (string)item["EventName"] == "Exit" && (string)item["EventPar1"] == "splash");
             Assert.Contains(events, item => (string)item["EventPar1"] == "prepared-" + marker);
             Assert.Equal(2, events.Count(item => ((string)item["EventPar1"] ?? string.Empty).Contains(marker)));
-            Assert.Contains("CollectEvent failed", File.ReadAllText(LoggingHelper.LogFilePath));
+            Assert.Contains(File.ReadAllLines(LoggingHelper.LogFilePath), line => line.Contains("CollectEvent failed") && line.Contains("no-consent-" + marker));
             Assert.Contains("Version: 1.5.2.7", File.ReadAllLines(sent).Last());
 
             // A later init keeps the session and only moves the log lines to the background log.
