@@ -26,6 +26,7 @@ namespace MIRIVO.Cross.CommonLib.Tests
             Directory.CreateDirectory(Folder);
             File.Copy(Path.Combine(AppContext.BaseDirectory, "host", "host.json"), HostJson);
             Environment.SetEnvironmentVariable("MIRIVO_HOST", Folder);
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => Directory.Delete(Folder, true);
         }
 
         /// <summary>
