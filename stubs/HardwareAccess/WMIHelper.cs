@@ -73,16 +73,16 @@ namespace Hp.Bridge.Client.SDKs.WMISDK
                     return Task.FromResult(new JObject { ["returnCode"] = returnCode });
                 }
 
+                var seed = entry.ToString();
+                var stored = new byte[0];
                 if (commandType == CommandWrite)
                 {
-                    _writtenBios[command] = new KeyValuePair<string, byte[]>(entry.ToString(), (inputData ?? new byte[0]).Take(inputDataSize).ToArray());
+                    _writtenBios[command] = new KeyValuePair<string, byte[]>(seed, (inputData ?? new byte[0]).Take(inputDataSize).ToArray());
                 }
-
-                var stored = commandType == CommandWrite
-                    ? new byte[0]
-                    : _writtenBios.TryGetValue(command, out var written) && written.Key == entry.ToString()
-                        ? written.Value
-                        : SeededBytes(entry);
+                else
+                {
+                    stored = _writtenBios.TryGetValue(command, out var written) && written.Key == seed ? written.Value : SeededBytes(entry);
+                }
                 var returnData = new byte[returnDataSize];
                 Array.Copy(stored, returnData, Math.Min(stored.Length, returnDataSize));
                 return Task.FromResult(new JObject { ["returnCode"] = 0, ["returnData"] = new JArray(returnData.Select(b => (int)b)) });
