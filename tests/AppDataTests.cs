@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.IO;
+using MIRIVO.Cross.CommonDataLoader;
 using MIRIVO.Cross.CommonLib.AppData;
 using MIRIVO.Cross.CommonLib.AppData.AllModulesSharing;
 using MIRIVO.Cross.CommonLib.AppData.HighlightRecord;
+using MIRIVO.Cross.CommonLib.Device;
 using MIRIVO.Cross.PerformanceControl;
 using MIRIVO.Cross.SmartCamera;
 using MIRIVO.Cross.SmartSensing;
@@ -172,6 +175,17 @@ namespace MIRIVO.Cross.CommonLib.Tests
             Assert.Equal(new decimal[] { 35, 30, 40, 20 }, new[] { info.Default.PL1, info.Performance.PL1, info.Cool.PL1, info.Quiet.PL1 });
             Assert.All(new[] { info.Default, info.Performance, info.Cool, info.Quiet }, item => Assert.True(item.IsAuto && item.SliderValue == 2));
             Assert.Equal(35, (int)JObject.Parse(AppDataHelper.ReadSetting("PerformanceControl\\Information"))["Default"]["PL1"]);
+        }
+
+        [Fact]
+        public void EveryListedPlatformHasPerformanceDefaultsForEachMode()
+        {
+            var platforms = JsonHelper.JsonLoader<List<GetPlatformHelper.PlatfromSsidMap>>("MIRIVO.Cross.CommonDataLoader.CommonLib.PlatformList.json");
+
+            // CreateDefaultSetting loads the file of whatever platform the board id maps to and
+            // indexes it by PerformanceMode.
+            Assert.All(platforms, item => Assert.Equal(4, JsonHelper.JsonLoader<List<PlatformSettings>>(
+                "MIRIVO.Cross.CommonDataLoader.PowerControl." + item.PlatformName + ".json").Count));
         }
 
         [Fact]
