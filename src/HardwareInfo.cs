@@ -118,9 +118,13 @@ namespace MIRIVO.Cross.CommonLib
             {
                 if (null == _gpuModels)
                 {
-                    // A failed query returns null and the loop below then throws, with the empty
-                    // list already cached.
+                    // A failed query returns null: the read gives an empty list and caches
+                    // nothing, so the next read asks again.
                     JArray gpuList = GetWmiPropertyMultiValue("Win32_VideoController", "Name");
+                    if (null == gpuList)
+                    {
+                        return new List<string>();
+                    }
                     _gpuModels = new List<string>();
                     foreach (JToken item in gpuList)
                     {

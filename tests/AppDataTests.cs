@@ -226,6 +226,8 @@ namespace MIRIVO.Cross.CommonLib.Tests
             Assert.False(HighlightRecordHelper.SetHighlightStatus(FeatureName.Updater, true));
             Assert.True(HighlightRecordHelper.GetHighlightStatus(FeatureName.NetworkBooster));
             Assert.False(HighlightRecordHelper.ShouldTheFeatureBePromoted(FeatureName.NetworkBooster));
+            // The highlighted booster no longer holds the camera back.
+            Assert.True(HighlightRecordHelper.ShouldTheFeatureBePromoted(FeatureName.SmartCamera));
         }
 
         [Fact]

@@ -69,6 +69,10 @@ namespace MIRIVO.Cross.CommonLib.Tests
         [Fact]
         public void HardwareInfoReadsCpuModelAndGpus()
         {
+            using (TestHost.Edit(json => TestHost.Cimv2(json).Remove("Win32_VideoController")))
+            {
+                Assert.Empty(HardwareInfo.GpuModels);
+            }
             Assert.Equal("I7-1255U", HardwareInfo.CpuModel);
             Assert.Equal("Intel(R) Iris(R) Xe Graphics", HardwareInfo.GpuModel);
             Assert.Equal(new[] { "Intel(R) Iris(R) Xe Graphics", "NVIDIA GeForce MX550" }, HardwareInfo.GpuModels);

@@ -61,7 +61,7 @@ namespace MIRIVO.Cross.CommonLib.Tests
         {
             Assert.True(_wmi.SetCoolSenseMode(true));
             Assert.Equal((int)CoolSenseMode.Enable, _wmi.GetCoolSenseMode());
-            Assert.Equal(new byte[] { 1, 1, 0, 0 }, await _wmi.BiosWmiCmd_Get(1, 0x2C, null, 0, 4));
+            Assert.Equal(new byte[] { 1, 1, 0, 0 }, await _wmi.BiosWmiCmd_Get(0x2C, 1, null, 0, 4));
             Assert.True(_wmi.SetCoolSenseMode(false));
             Assert.Equal((int)CoolSenseMode.Disable, _wmi.GetCoolSenseMode());
         }
@@ -122,16 +122,23 @@ namespace MIRIVO.Cross.CommonLib.Tests
             {
                 Assert.Equal(string.Empty, _wmi.GetBornOnDate());
             }
+            foreach (var type11 in new[] { new JArray(), new JArray("FBYTE#3X7Caw.kq;"), new JArray("FBYTE#3X7Caw.kq;BUILDID#22WW") })
+            {
+                using (TestHost.Edit(json => json["smbios"]["11"] = type11))
+                {
+                    Assert.Equal(string.Empty, _wmi.GetSoftwareBuildId());
+                }
+            }
         }
 
         [Fact]
         public async Task RawBiosCommandsReadAndWrite()
         {
-            Assert.Equal("20220301"u8.ToArray(), await _wmi.BiosWmiCmd_Get(1, 0x10, null, 0, 8));
-            Assert.Equal(0, await _wmi.BiosWmiCmd_Set(2, 0x4C, new byte[] { 2, 0, 0, 0 }));
-            Assert.Equal(new byte[] { 2, 0, 0, 0 }, await _wmi.BiosWmiCmd_Get(1, 0x4C, null, 0, 4));
-            Assert.Equal(4, await _wmi.BiosWmiCmd_Set(2, 0x99, new byte[] { 1 }));
-            Assert.Null(await _wmi.BiosWmiCmd_Get(1, 0x99, null, 0, 4));
+            Assert.Equal("20220301"u8.ToArray(), await _wmi.BiosWmiCmd_Get(0x10, 1, null, 0, 8));
+            Assert.Equal(0, await _wmi.BiosWmiCmd_Set(0x4C, 2, new byte[] { 2, 0, 0, 0 }));
+            Assert.Equal(new byte[] { 2, 0, 0, 0 }, await _wmi.BiosWmiCmd_Get(0x4C, 1, null, 0, 4));
+            Assert.Equal(4, await _wmi.BiosWmiCmd_Set(0x99, 2, new byte[] { 1 }));
+            Assert.Null(await _wmi.BiosWmiCmd_Get(0x99, 1, null, 0, 4));
         }
 
         [Fact]

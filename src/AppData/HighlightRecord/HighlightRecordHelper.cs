@@ -87,8 +87,9 @@ namespace MIRIVO.Cross.CommonLib.AppData.HighlightRecord
         }
 
         /// <summary>
-        /// Promotes fn only if it has not been highlighted and no earlier supported feature in the
-        /// sequence comes before it, so at most one feature is promoted at a time.
+        /// Promotes fn only if it has not been highlighted and no earlier supported feature that is
+        /// not yet highlighted comes before it in the sequence, so at most one feature is promoted
+        /// at a time.
         /// </summary>
         public static bool ShouldTheFeatureBePromoted(FeatureName fn)
         {
@@ -102,7 +103,7 @@ namespace MIRIVO.Cross.CommonLib.AppData.HighlightRecord
 
                 foreach (var tfn in GetHighlightSequence())
                 {
-                    if (tfn != fn && Device.GetDeviceFeatureHelper.IsFeatureSupport(tfn))
+                    if (tfn != fn && GetHighlightStatus(tfn) == false && Device.GetDeviceFeatureHelper.IsFeatureSupport(tfn))
                     {
                         return false;
                     }

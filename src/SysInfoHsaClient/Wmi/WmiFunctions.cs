@@ -781,6 +781,10 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             t_result.Wait();
 
             List<byte[]> smBiosType11List = t_result.Result;
+            if (smBiosType11List.Count == 0)
+            {
+                return string.Empty;
+            }
             // Only the first type 11 structure is used. It is decoded with the platform default
             // encoding and stripped of spaces, commas, NULs, CR and LF before searching.
             string smBiosType11 = Encoding.Default.GetString(smBiosType11List[0])
@@ -789,9 +793,14 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             string startString = _FeatureByteFailurePattern;
             string endString = ";";
             // The build id is the text between the "BUILDID#" marker and the next ';'. Example:
-            // "FBYTE#ab;BUILDID#21WW;" gives "21WW".
+            // "FBYTE#ab;BUILDID#21WW;" gives "21WW". Without the marker, or without a ';' after
+            // it, the result is an empty string.
             int startIndex = smBiosType11.IndexOf(startString) + startString.Length;
-            int endIndex = smBiosType11.IndexOf(endString, startIndex);
+            int endIndex = startIndex < startString.Length ? -1 : smBiosType11.IndexOf(endString, startIndex);
+            if (endIndex < 0)
+            {
+                return string.Empty;
+            }
             return smBiosType11.Substring(startIndex, endIndex - startIndex);
         }
 
@@ -808,7 +817,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
 
             try
             {
-                JObject biosWmiReturn = await WMIHelper.ExecuteBiosWmiCommandAsync(command, commandType, inputDataSize, inputData, returnDataSize);
+                JObject biosWmiReturn = await WMIHelper.ExecuteBiosWmiCommandAsync(commandType, command, inputDataSize, inputData, returnDataSize);
                 resultData = biosWmiReturn["returnData"].ToObject<byte[]>();
             }
             catch (HsaClientException ex)
@@ -834,7 +843,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             {
                 // The input size is taken from the array length. -1 is returned when the call
                 // throws or yields no result, otherwise the firmware return code.
-                JObject biosWmiReturn = await WMIHelper.ExecuteBiosWmiCommandAsync(command, commandType, inputData.Length, inputData, returnDataSize);
+                JObject biosWmiReturn = await WMIHelper.ExecuteBiosWmiCommandAsync(commandType, command, inputData.Length, inputData, returnDataSize);
                 if (biosWmiReturn != null)
                 {
                     returnCode = biosWmiReturn["returnCode"].ToObject<int>();
