@@ -103,7 +103,7 @@ namespace MIRIVO.Cross.CommonLib.AppData.HighlightRecord
 
                 foreach (var tfn in GetHighlightSequence())
                 {
-                    if (tfn != fn && GetHighlightStatus(tfn) == false && Device.GetDeviceFeatureHelper.IsFeatureSupport(tfn))
+                    if (tfn != fn && !_record.HighlightedRecorded[tfn] && Device.GetDeviceFeatureHelper.IsFeatureSupport(tfn))
                     {
                         return false;
                     }
