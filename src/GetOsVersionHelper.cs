@@ -97,7 +97,7 @@ namespace MIRIVO.Cross.CommonLib
             // Parts are repacked the same way the constructor unpacks them, so the comparison is
             // major first, then minor, build and revision. A part above 0xFFFF spills into the
             // next field.
-            UInt64 comapredOsVer = (
+            UInt64 comparedOsVer = (
                        (specificOsVersion.Major << 48) +
                        (specificOsVersion.Minor << 32) +
                        (specificOsVersion.Build << 16) +
@@ -105,9 +105,9 @@ namespace MIRIVO.Cross.CommonLib
 
             // Comparing the packed values orders versions correctly because higher parts sit in
             // higher bits.
-            if (_osVersion > comapredOsVer)
+            if (_osVersion > comparedOsVer)
                 return 1;
-            else if (_osVersion == comapredOsVer)
+            else if (_osVersion == comparedOsVer)
                 return 0;
             else
                 return -1;

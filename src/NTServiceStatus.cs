@@ -41,7 +41,7 @@ namespace MIRIVO.Cross.CommonLib
         /// Built on first use; the build is not locked, so concurrent first calls may each create
         /// it.
         /// </summary>
-        private static Dictionary<ulong, string> _lazyFriendDescription;
+        private static Dictionary<ulong, string> _lazyFriendlyDescription;
 
         /// <summary>
         /// GetFriendlyDescription
@@ -50,9 +50,9 @@ namespace MIRIVO.Cross.CommonLib
         /// <returns></returns>
         public static string GetFriendlyDescription(ulong statusCode)
         {
-            if (null == _lazyFriendDescription)
+            if (null == _lazyFriendlyDescription)
             {
-                _lazyFriendDescription = new Dictionary<ulong, string>()
+                _lazyFriendlyDescription = new Dictionary<ulong, string>()
                 {
                     {SERVICE_CONTINUE_PENDING,"The service is about to continue." },
                     {SERVICE_PAUSE_PENDING,"The service is pausing." },
@@ -65,9 +65,9 @@ namespace MIRIVO.Cross.CommonLib
                 };
             }
             // Unknown codes give an empty string, not an exception.
-            if (_lazyFriendDescription.ContainsKey(statusCode))
+            if (_lazyFriendlyDescription.ContainsKey(statusCode))
             {
-                return _lazyFriendDescription[statusCode];
+                return _lazyFriendlyDescription[statusCode];
             }
             else
             {

@@ -116,25 +116,25 @@ namespace MIRIVO.Cross.CommonLib.AppData
                     Mode = PerformanceMode.Default,
                     Default = new Parameter
                     {
-                        PL1 = GetProcesssorDefaultPl1(defaultSetting, PerformanceMode.Default, wmiHelper),
+                        PL1 = GetProcessorDefaultPl1(defaultSetting, PerformanceMode.Default, wmiHelper),
                         SliderValue = 2,
                         IsAuto = true
                     },
                     Performance = new Parameter
                     {
-                        PL1 = GetProcesssorDefaultPl1(defaultSetting, PerformanceMode.Performance, wmiHelper),
+                        PL1 = GetProcessorDefaultPl1(defaultSetting, PerformanceMode.Performance, wmiHelper),
                         SliderValue = 2,
                         IsAuto = true
                     },
                     Cool = new Parameter
                     {
-                        PL1 = GetProcesssorDefaultPl1(defaultSetting, PerformanceMode.Cool, wmiHelper),
+                        PL1 = GetProcessorDefaultPl1(defaultSetting, PerformanceMode.Cool, wmiHelper),
                         SliderValue = 2,
                         IsAuto = true
                     },
                     Quiet = new Parameter
                     {
-                        PL1 = GetProcesssorDefaultPl1(defaultSetting, PerformanceMode.Quiet, wmiHelper),
+                        PL1 = GetProcessorDefaultPl1(defaultSetting, PerformanceMode.Quiet, wmiHelper),
                         SliderValue = 2,
                         IsAuto = true
                     }
@@ -147,25 +147,25 @@ namespace MIRIVO.Cross.CommonLib.AppData
                     Mode = PerformanceMode.Default,
                     Default = new Parameter
                     {
-                        PL1 = GetProcesssorDefaultPl1(defaultSetting, PerformanceMode.Default, wmiHelper),
+                        PL1 = GetProcessorDefaultPl1(defaultSetting, PerformanceMode.Default, wmiHelper),
                         SliderValue = 0,
                         IsAuto = true
                     },
                     Performance = new Parameter
                     {
-                        PL1 = GetProcesssorDefaultPl1(defaultSetting, PerformanceMode.Performance, wmiHelper),
+                        PL1 = GetProcessorDefaultPl1(defaultSetting, PerformanceMode.Performance, wmiHelper),
                         SliderValue = 2,
                         IsAuto = false
                     },
                     Cool = new Parameter
                     {
-                        PL1 = GetProcesssorDefaultPl1(defaultSetting, PerformanceMode.Cool, wmiHelper),
+                        PL1 = GetProcessorDefaultPl1(defaultSetting, PerformanceMode.Cool, wmiHelper),
                         SliderValue = 2,
                         IsAuto = false
                     },
                     Quiet = new Parameter
                     {
-                        PL1 = GetProcesssorDefaultPl1(defaultSetting, PerformanceMode.Quiet, wmiHelper),
+                        PL1 = GetProcessorDefaultPl1(defaultSetting, PerformanceMode.Quiet, wmiHelper),
                         SliderValue = 2,
                         IsAuto = false
                     }
@@ -176,7 +176,7 @@ namespace MIRIVO.Cross.CommonLib.AppData
             StorageInfo = _storageInfo;
         }
 
-        private static int GetProcesssorDefaultPl1
+        private static int GetProcessorDefaultPl1
             (List<PlatformSettings> defaultSetting, PerformanceMode mode, WmiFunctions wmiHelper)
         {
             // Called once per mode, so the WMI query runs four times during default creation.

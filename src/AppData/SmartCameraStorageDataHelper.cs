@@ -60,7 +60,7 @@ namespace MIRIVO.Cross.CommonLib.AppData
         /// <returns>null: noModify(默认不用设置Bios)， true：Need设置, false: Need取消</returns>
         public static bool? CompareAndCheckNeedToSetHumanPresence(SmartCameraDataStructure previouslySettings)
         {
-            // Order must match currectArray, though only the counts are compared.
+            // Order must match currentArray, though only the counts are compared.
             var boolArray = new bool[] {
                 previouslySettings.IsAdaptiveDimmingOn,
                 previouslySettings.IsWakeOnApproachOn,
@@ -72,21 +72,21 @@ namespace MIRIVO.Cross.CommonLib.AppData
 
             // Reads storage again, so the result reflects what is stored now against the caller's
             // snapshot.
-            var currectState = GetStorageInfo();
-            var currectArray = new bool[] {
-                currectState.IsAdaptiveDimmingOn,
-                currectState.IsWakeOnApproachOn,
-                currectState.IsWalkAwayLockOn,
-                currectState.IsShoulderSurfingOn,
-                currectState.IsScreenTimeRecordOn,
-                currectState.IsScreenDistanceReminderOn
+            var currentState = GetStorageInfo();
+            var currentArray = new bool[] {
+                currentState.IsAdaptiveDimmingOn,
+                currentState.IsWakeOnApproachOn,
+                currentState.IsWalkAwayLockOn,
+                currentState.IsShoulderSurfingOn,
+                currentState.IsScreenTimeRecordOn,
+                currentState.IsScreenDistanceReminderOn
             };
 
             int previouslyEnableFeaturesCount = 0;
             System.Array.ForEach(boolArray, x => { previouslyEnableFeaturesCount += x ? 1 : 0; });
 
             int currentlyEnableFeaturesCount = 0;
-            System.Array.ForEach(currectArray, x => { currentlyEnableFeaturesCount += x ? 1 : 0; });
+            System.Array.ForEach(currentArray, x => { currentlyEnableFeaturesCount += x ? 1 : 0; });
 
             // Only a switch between none enabled and some enabled counts; e.g. going from 2
             // features on to 3 returns null.

@@ -45,7 +45,7 @@ namespace MIRIVO.Cross.CommonLib.Device
         /// Maps each IndentifyMethod to a predicate over the feature's Ids list; each predicate
         /// swallows its own exceptions.
         /// </summary>
-        internal static class FeatureSupportIndentifier
+        internal static class FeatureSupportIdentifier
         {
             private static System.Func<List<string>, bool> GetPlatformIdentifier()
             {
@@ -75,7 +75,7 @@ namespace MIRIVO.Cross.CommonLib.Device
                 };
             }
 
-            private static System.Func<List<string>, bool> GetFeatureByteIndentifier()
+            private static System.Func<List<string>, bool> GetFeatureByteIdentifier()
             {
                 return (List<string> idList) =>
                 {
@@ -111,15 +111,15 @@ namespace MIRIVO.Cross.CommonLib.Device
             /// If building the map throws, _methodMap stays null and every later GetMethod call
             /// throws, which IsFeatureSupport turns into false.
             /// </summary>
-            static FeatureSupportIndentifier()
+            static FeatureSupportIdentifier()
             {
                 try
                 {
                     var platformIdentifier = GetPlatformIdentifier();
-                    var featureByteIndentifier = GetFeatureByteIndentifier();
-                    Func<List<string>, bool> platformOrFeatureByteIndentifier = (List<string> idList) =>
+                    var featureByteIdentifier = GetFeatureByteIdentifier();
+                    Func<List<string>, bool> platformOrFeatureByteIdentifier = (List<string> idList) =>
                     {
-                        return platformIdentifier(idList) || featureByteIndentifier(idList);
+                        return platformIdentifier(idList) || featureByteIdentifier(idList);
                     };
 
                     Func<bool> supportSystemControlIdentifier = () =>
@@ -216,7 +216,7 @@ namespace MIRIVO.Cross.CommonLib.Device
                         }
                     };
 
-                    Func<List<string>, bool> oldThermalProfileIndentifier = (List<string> idList) =>
+                    Func<List<string>, bool> oldThermalProfileIdentifier = (List<string> idList) =>
                     {
                         try
                         {
@@ -240,10 +240,10 @@ namespace MIRIVO.Cross.CommonLib.Device
                     _methodMap = new Dictionary<IndentifyMethod, Func<List<string>, bool>>
                     {
                         {IndentifyMethod.Platform, platformIdentifier },
-                        {IndentifyMethod.FeatureByte, featureByteIndentifier },
-                        {IndentifyMethod.PlatformOrFeatureByte, platformOrFeatureByteIndentifier },
+                        {IndentifyMethod.FeatureByte, featureByteIdentifier },
+                        {IndentifyMethod.PlatformOrFeatureByte, platformOrFeatureByteIdentifier },
                         {IndentifyMethod.PlatformOrSupportSystemControl, platformOrSupportSystemControlIdentifier },
-                        {IndentifyMethod.OldThermalProfileIndentifier, oldThermalProfileIndentifier },
+                        {IndentifyMethod.OldThermalProfileIndentifier, oldThermalProfileIdentifier },
                         {IndentifyMethod.PlatformOrSupportSystemControlNo23C2, platformOrSupportSystemControlNo23C2 }
                     };
                 }
@@ -402,7 +402,7 @@ namespace MIRIVO.Cross.CommonLib.Device
                 {
                     if (queryFeature == feature.Feature)
                     {
-                        var result = FeatureSupportIndentifier.GetMethod(feature.Method).Invoke(feature.Ids);
+                        var result = FeatureSupportIdentifier.GetMethod(feature.Method).Invoke(feature.Ids);
                         return feature.IncludeOrExcludeId == IncludeOrExcludeId.Include ? result : !result;
                     }
                 }

@@ -20,7 +20,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
         /// <summary>
         /// SMBIOS type 11 index
         /// </summary>
-        private const int SmBiosType11Inedex = 11;
+        private const int SmBiosType11Index = 11;
 
         public WmiFunctions()
         {
@@ -705,7 +705,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
         {
             // This is set inside the task and read after Wait. Its only purpose is to choose the
             // empty-string result.
-            bool wmiFunctionSuccesslfulExecuted = true;
+            bool wmiFunctionSuccessfullyExecuted = true;
 
             var t = Task.Run(async () =>
             {
@@ -723,7 +723,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                 catch (HsaClientException ex)
                 {
                     LoggingHelper.Log("GetBornOnDate()=>" + ex.ToString(), LoggingLevel.Critical);
-                    wmiFunctionSuccesslfulExecuted = false;
+                    wmiFunctionSuccessfullyExecuted = false;
                     WMIHelper.CloseWMIConnection();
                 }
 
@@ -733,7 +733,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             t.Wait();
 
 
-            if (wmiFunctionSuccesslfulExecuted == false)
+            if (wmiFunctionSuccessfullyExecuted == false)
             {
                 // Empty string for a thrown command or a non-zero return code, otherwise eight
                 // characters.
@@ -769,7 +769,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             {
                 try
                 {
-                    return await SMBiosHelper.ReadType(SmBiosType11Inedex);
+                    return await SMBiosHelper.ReadType(SmBiosType11Index);
                 }
                 catch (HsaClientException ex)
                 {
