@@ -14,7 +14,7 @@ namespace MIRIVO.Cross.CommonLib
         /// Each camera model lists the platforms that use it; a platform should appear under one
         /// model only, since the first match wins.
         /// </summary>
-        private static readonly Dictionary<CameraModelType, List<Platform>> _lazyCamMap;
+        private static readonly Dictionary<CameraModelType, List<Platform>> _camMap;
         /// <summary>
         /// Caches the first answer for the whole process.
         /// </summary>
@@ -25,7 +25,7 @@ namespace MIRIVO.Cross.CommonLib
         /// </summary>
         static PlatformToCameraModelHelper()
         {
-            _lazyCamMap = new Dictionary<CameraModelType, List<Platform>>
+            _camMap = new Dictionary<CameraModelType, List<Platform>>
             {
                 {CameraModelType.Innotech,new List<Platform>
                 {
@@ -69,9 +69,9 @@ namespace MIRIVO.Cross.CommonLib
                 return _modelType.Value;
             // Dictionary key order is not guaranteed, so a platform listed under two models could
             // resolve either way.
-            foreach (var key in _lazyCamMap.Keys)
+            foreach (var key in _camMap.Keys)
             {
-                if (_lazyCamMap[key].Contains(platform))
+                if (_camMap[key].Contains(platform))
                 {
                     _modelType = key;
                     return _modelType.Value;

@@ -127,9 +127,9 @@ namespace MIRIVO.Cross.CommonLib.AppData
                 try
                 {
                     // Same on/off encoding as DontShowToastAgain, under its own key.
-                    var dontShow = AppDataHelper.ReadSetting(StorageKey.MultiForceWasOnKey);
+                    var multiForce = AppDataHelper.ReadSetting(StorageKey.MultiForceWasOnKey);
 
-                    _multiForceWasOn = StorageValue.OnValue == dontShow;
+                    _multiForceWasOn = StorageValue.OnValue == multiForce;
                 }
                 catch
                 {

@@ -224,9 +224,9 @@ namespace MIRIVO.Cross.CommonLib.AppData
             {
                 try
                 {
-                    var dontShow = AppDataHelper.ReadSetting(StorageKey.ForceCoolSenseOnKey);
+                    var forceOn = AppDataHelper.ReadSetting(StorageKey.ForceCoolSenseOnKey);
 
-                    forceCoolSenseOn = (StorageValue.OnValue == dontShow);
+                    forceCoolSenseOn = (StorageValue.OnValue == forceOn);
                 }
                 catch (Exception)
                 {

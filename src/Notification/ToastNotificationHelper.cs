@@ -12,10 +12,10 @@ namespace MIRIVO.Cross.CommonLib.Notification
     public static class ToastNotificationHelper
     {
         /// <summary>
-        /// Despite the name, this toast has no buttons: only the package display name as a one-line
+        /// A toast with no buttons: only the package display name as a one-line
         /// header and the message, shown for the short duration.
         /// </summary>
-        private static ToastContent OneButtonToast(string launchid, string message2user)
+        private static ToastContent TextOnlyToast(string launchid, string message2user)
         {
             var content = new ToastContent
             {
@@ -131,7 +131,7 @@ namespace MIRIVO.Cross.CommonLib.Notification
         /// </summary>
         public static void CreateAndShowDebugNotification(string lanuchid, string text, string groupName)
         {
-            CreateAndShowNotification(OneButtonToast(lanuchid, text), System.DateTime.Now.AddDays(1), groupName);
+            CreateAndShowNotification(TextOnlyToast(lanuchid, text), System.DateTime.Now.AddDays(1), groupName);
         }
 
         public static void CreateAndShowDropDownListAnd1BtnToastNotification(string launchid, string message2user,

@@ -78,7 +78,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
         public int GetThermalControlMode()
         {
             // Read before the delay; the value is what the mapping below uses.
-            string string_mode = MIRIVO.Cross.CommonLib.AppData.ThermalProfileStorageDataHelper.ThermalMode;
+            string storedMode = MIRIVO.Cross.CommonLib.AppData.ThermalProfileStorageDataHelper.ThermalMode;
 
             var syncMethodCallTask = Task.Run(async () =>
             {
@@ -106,7 +106,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             {
                 // A null or unknown stored name throws here, and the catch falls back to
                 // Recommended.
-                return enumDictionary[string_mode];
+                return enumDictionary[storedMode];
 
             }
             catch

@@ -880,7 +880,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
         /// <returns></returns>
         public bool? InstalledFusionVerGreaterThanRequiredVer(string mustAboveVersion)
         {
-            bool InstalledFusionVerGreaterThanRequiredVerAsync = false;
+            bool installedVerNotLower = false;
             try
             {                
 					// The installed driver version is split on '.' and compared part by part with
@@ -906,14 +906,14 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                         }
                         else if(i == 2)  //we check this only
                         {
-                            InstalledFusionVerGreaterThanRequiredVerAsync = (valInstalled >= valMustAbove);
+                            installedVerNotLower = (valInstalled >= valMustAbove);
                             break;
                         }
                     }
 
                 // This is false when the installed version has two or fewer parts and those parts
                 // equal the required ones.
-                return InstalledFusionVerGreaterThanRequiredVerAsync;
+                return installedVerNotLower;
             }
             catch (HsaClientException innerEx)
             {
