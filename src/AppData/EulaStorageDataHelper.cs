@@ -1,5 +1,4 @@
 using System;
-using MIRIVO.Cross.CommonLib.AppData;
 
 namespace MIRIVO.Cross.CommonLib.AppData
 {
@@ -43,8 +42,7 @@ namespace MIRIVO.Cross.CommonLib.AppData
             {
                 // Writing either value also stamps the current version, so ResetSetting records a
                 // rejection of the current version.
-                var eulaAccepted = value;
-                AppDataHelper.WriteBoolSetting(StorageKey.EulaAcceptState, eulaAccepted);
+                AppDataHelper.WriteBoolSetting(StorageKey.EulaAcceptState, value);
                 AppDataHelper.WriteSetting(StorageKey.AppliedVersion, _currentEulaVersion);
             }
         }

@@ -83,9 +83,7 @@ namespace MIRIVO.Cross.CommonLib.AppData
         {
             try
             {
-                var localSettings = String.Empty;
-
-                localSettings = AppDataHelper.ReadSetting(_key);
+                var localSettings = AppDataHelper.ReadSetting(_key);
 
                 if (localSettings == String.Empty || localSettings == null)
                 {

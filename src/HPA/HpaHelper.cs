@@ -183,9 +183,8 @@ namespace MIRIVO.Cross.CommonLib.HPA
         {
             try
             {
-                AnalyticsResult? endResult;
                 // With no session the result is null and is reported as a failed send.
-                endResult = _userAnalyticsSession?.SendEvents();
+                AnalyticsResult? endResult = _userAnalyticsSession?.SendEvents();
                 if (endResult != AnalyticsResult.Ok)
                 {
                     LogRouter("EndAnalyticsSession fail on SendEvents", LoggingLevel.Warning);

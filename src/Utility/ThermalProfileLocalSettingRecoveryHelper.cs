@@ -58,8 +58,7 @@ namespace MIRIVO.Cross.CommonLib.Utility
                 // When CoolSense is ignored only the thermal profile is restored.
                 if (ignoreCoolSense == false)
                 {
-                    bool mode = ThermalProfileStorageDataHelper.CoolSenseSwitch;
-                    wmi.SetCoolSenseMode(mode);
+                    wmi.SetCoolSenseMode(ThermalProfileStorageDataHelper.CoolSenseSwitch);
                 }
 
                 var performance = Enum.GetName(typeof(ThermalProfileModeEnum), ThermalProfileModeEnum.Performance);

@@ -269,16 +269,12 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
         public string GetBornOnDate()
         {
             // Simulated values are empty; callers must handle an empty string.
-            string str = string.Empty;
-           
-            
-            return str;
+            return string.Empty;
         }
 
         public string GetSoftwareBuildId()
         {
-            string r_sbidString = string.Empty;
-            return r_sbidString;
+            return string.Empty;
 
         }
 

@@ -48,7 +48,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             {
                 try
                 {
-                    var uniqueStrings = GetWmiPropertyMultiValue("Win32_ComputerSystem", "OEMStringArray") as JArray;
+                    var uniqueStrings = GetWmiPropertyMultiValue("Win32_ComputerSystem", "OEMStringArray");
 
                     string merged = string.Empty;
                     // Empty entries are skipped. A null array from a failed query makes the
@@ -74,7 +74,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                     // and only the first match is kept. Example: "FBYTE#ab12;BUILDID#xyz;" gives
                     // "ab12". If nothing matches, _featureByte stays null and the fallback below
                     // is skipped.
-                    MatchCollection mc = Regex.Matches(merged.ToString(), @"(?<=FBYTE#)(.+?)(?=;)");
+                    MatchCollection mc = Regex.Matches(merged, @"(?<=FBYTE#)(.+?)(?=;)");
                     if (mc.Count > 0)
                     {
                         _featureByte = mc[0].ToString();
@@ -291,8 +291,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             if (returnCode == (int)Errors.ErrorCode.NoError)
             {
                 // Get ThermalControl mode successful
-                byte[] returnData = new byte[4];
-                returnData = t.Result["returnData"].ToObject<byte[]>();
+                byte[] returnData = t.Result["returnData"].ToObject<byte[]>();
 
                 // Only the first returned byte is the mode. The remaining bytes are only logged.
                 mode = returnData[0];
@@ -420,8 +419,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             if (returnCode == (int)Errors.ErrorCode.NoError)
             {
                 // Get CoolSense mode successful
-                byte[] data = new byte[4];
-                data = t.Result["returnData"].ToObject<byte[]>();
+                byte[] data = t.Result["returnData"].ToObject<byte[]>();
 
                 // Bit 0 of byte 0 says whether the feature is supported, and byte 1 holds the
                 // mode. Any byte-1 value other than Enable or Disable yields -1.
@@ -532,8 +530,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             if (returnCode == (int)Errors.ErrorCode.NoError)
             {
                 // Get CoolSense mode successful
-                byte[] returnData = new byte[4];
-                returnData = t.Result["returnData"].ToObject<byte[]>();
+                byte[] returnData = t.Result["returnData"].ToObject<byte[]>();
 
                 // Check bit0 is zero, if zero indicates: Bios not supported CoolSense, Hardware not supported CoolSense
                 if ((returnData[0] & 0x01) != 0)
@@ -544,22 +541,21 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                         int commandType = 2;    // 2: Command Write
                         int command = 0x2C;     // CoolSense command = 0x2C
                         int inputDataSize = 4;
-                        byte[] inputData = new byte[4];
-                        // inputData now refers to the same array as returnData. The edits below
+                        // inputData refers to the same array as returnData. The edits below
                         // therefore also change returnData, and the catch block logs the modified
                         // bytes, not the values that were read.
-                        inputData = returnData;
+                        byte[] inputData = returnData;
 
                         if (mode == true)
                         {
                             // Byte 1 carries the CoolSense mode and byte 2 is always cleared.
                             inputData[1] = (byte)CoolSenseMode.Enable;
-                            inputData[2] = (byte)0;
+                            inputData[2] = 0;
                         }
                         else
                         {
                             inputData[1] = (byte)CoolSenseMode.Disable;
-                            inputData[2] = (byte)0;
+                            inputData[2] = 0;
                         }
                         int returnDataSize = 4;       // Response-> returnDataSize(1byte) + CoolSenseOption(4byte)
 
@@ -747,8 +743,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             }
 
 
-            byte[] returnData = new byte[128];
-            returnData = t.Result["returnData"].ToObject<byte[]>();
+            byte[] returnData = t.Result["returnData"].ToObject<byte[]>();
             
             // The first eight returned bytes are taken one character per byte and form the
             // "YYYYMMDD" text. Example: bytes '2','0','1','9','0','7','1','5' give "20190715".
