@@ -137,7 +137,7 @@ namespace MIRIVO.Cross.CommonLib.Device
 
                                 try
                                 {
-                                    return await wmiHelper.BiosWmiCmd_Get(13, 1, null, 0, 128);
+                                    return await wmiHelper.BiosWmiCmd_Get(13, WmiConstants.CommandRead, null, 0, 128);
                                 }
                                 catch
                                 {
@@ -163,7 +163,7 @@ namespace MIRIVO.Cross.CommonLib.Device
 
                                     try
                                     {
-                                        return await wmiHelper.BiosWmiCmd_Get(13, 1, null, 0, 128);
+                                        return await wmiHelper.BiosWmiCmd_Get(13, WmiConstants.CommandRead, null, 0, 128);
                                     }
                                     catch
                                     {

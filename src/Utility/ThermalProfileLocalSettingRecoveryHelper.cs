@@ -66,13 +66,13 @@ namespace MIRIVO.Cross.CommonLib.Utility
                 var cool = Enum.GetName(typeof(ThermalProfileModeEnum), ThermalProfileModeEnum.Cool);
                 var quiet = Enum.GetName(typeof(ThermalProfileModeEnum), ThermalProfileModeEnum.Quiet);
 
-                // These numbers must match the firmware codes TcPerformance through TcQuiet.
+                // Each stored profile name maps to its firmware thermal control value.
                 Dictionary<string, int> profileDictionary = new Dictionary<string, int>
                 {
-                    [performance] = 0,
-                    [recommended] = 1,
-                    [cool] = 2,
-                    [quiet] = 3
+                    [performance] = WmiConstants.TcPerformance,
+                    [recommended] = WmiConstants.TcRecommended,
+                    [cool] = WmiConstants.TcCool,
+                    [quiet] = WmiConstants.TcQuiet
                 };
                 // A null stored mode falls back to Recommended; an unknown name throws and is
                 // swallowed, so nothing is written.

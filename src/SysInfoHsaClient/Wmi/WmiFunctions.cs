@@ -261,11 +261,11 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             {
                 // The read and write requests use the same command code (0x4C); commandType
                 // selects the direction, 1 to read and 2 to write.
-                int commandType = 1;       // 1: Command Read
-                int command = 0x4C;        // ThermalControl command = 0x4C
+                int commandType = WmiConstants.CommandRead;
+                int command = WmiConstants.ThermalControlCommand;
                 int inputDataSize = 0;
                 byte[] inputData = null;
-                int returnDataSize = 4;    // Response-> returnDataSize(1byte) + ThermalControlOption(4byte)
+                int returnDataSize = WmiConstants.ThermalControlDataSize; // Response-> returnDataSize(1byte) + ThermalControlOption(4byte)
 
                 JObject result = null;
                 try
@@ -276,12 +276,12 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                 {
                     LoggingHelper.Log("GetThermalControlMode()=>" + ex.ToString(), LoggingLevel.Critical);
                     WMIHelper.CloseWMIConnection();
-                    mode = -1;
+                    mode = WmiConstants.HsaError;
                 }
                 return result;
             });
             t.Wait();
-            if (mode == -1)
+            if (mode == WmiConstants.HsaError)
             {
                 return mode;
             }
@@ -303,18 +303,18 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                     i++;
                 }
             }
-            else if (returnCode == 4)
+            else if (returnCode == WmiConstants.ReturnCodeInvalidCommandType)
             {
                 // Get ThermalControl is not supported
                 LoggingHelper.Log("GetThermalControlMode()=>" + Errors.ErrorMessages[Errors.NotSupportThermalControl], LoggingLevel.Critical);
-                mode = -1;
+                mode = WmiConstants.HsaError;
             }
             else
             {
                 // Get ThermalControl mode failed
                 LoggingHelper.Log(String.Format("GetThermalControlMode()=>returnCode={0} => {1}",
                     returnCode, Errors.ErrorMessages[Errors.InvalidThermalControlData]), LoggingLevel.Critical);
-                mode = -1;
+                mode = WmiConstants.HsaError;
             }
             return mode;
         }
@@ -330,10 +330,10 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
 
             var t = Task.Run(async () =>
             {
-                int commandType = 2;    // 2: Command Write
-                int command = 0x4C;     // ThermalControl command = 0x4C
-                int inputDataSize = 4;
-                byte[] inputData = new byte[4];
+                int commandType = WmiConstants.CommandWrite;
+                int command = WmiConstants.ThermalControlCommand;
+                int inputDataSize = WmiConstants.ThermalControlDataSize;
+                byte[] inputData = new byte[WmiConstants.ThermalControlDataSize];
                 // The mode is truncated to one byte and sent in byte 0. Bytes 1 to 3 stay zero.
                 // Example: mode 2 is sent as {2,0,0,0}.
                 inputData[0] = (byte)mode;
@@ -365,7 +365,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             {
                 rc = true; // Set thermal control successfull
             }
-            else if (returnCode == 4)
+            else if (returnCode == WmiConstants.ReturnCodeInvalidCommandType)
             {
                 // ThermalControl is not supported
                 LoggingHelper.Log(String.Format("SetThermalControlMode({0})=> {1}", mode, Errors.ErrorMessages[Errors.NotSupportThermalControl]), LoggingLevel.Critical);
@@ -390,11 +390,11 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             int mode = 0;        
             var t = Task.Run(async () =>
             {
-                int commandType = 1;    // 1: Command Read
-                int command = 0x2C;     // CoolSense command = 0x2C
+                int commandType = WmiConstants.CommandRead;
+                int command = WmiConstants.CoolSenseCommand;
                 int inputDataSize = 0;
                 byte[] inputData = null;
-                int returnDataSize = 4; // Response-> returnDataSize(1byte) + CoolSenseOption(4byte)
+                int returnDataSize = WmiConstants.CoolSenseDataSize; // Response-> returnDataSize(1byte) + CoolSenseOption(4byte)
 
                 JObject result = null;
                 try
@@ -405,12 +405,12 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                 {
                     LoggingHelper.Log("GetCoolSenseMode()=>" + ex.ToString(), LoggingLevel.Critical);
                     WMIHelper.CloseWMIConnection();
-                    mode = -1;
+                    mode = WmiConstants.CsError;
                 }
                 return result;
             });
             t.Wait();
-            if (mode == -1)
+            if (mode == WmiConstants.CsError)
             {
                 return mode;
             }
@@ -423,7 +423,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
 
                 // Bit 0 of byte 0 says whether the feature is supported, and byte 1 holds the
                 // mode. Any byte-1 value other than Enable or Disable yields -1.
-                if ((data[0] & 0x01) != 0)
+                if ((data[0] & WmiConstants.CsAccelerometerFlag) != 0)
                 {
                     // 0x01: CoolSense is supported by BIOS and hardware
                     if(!IsFanlessSystem())
@@ -440,7 +440,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                         {
                             // Supported CoolSense but invalid data
                             LoggingHelper.Log("GetCoolSenseMode()=>Invalid CoolSense Data", LoggingLevel.Information);
-                            mode = -1;
+                            mode = WmiConstants.CsError;
                             int i = 0;
                             foreach (byte b in data)
                             {
@@ -452,7 +452,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                     else
                     {
                         LoggingHelper.Log(String.Format("GetCoolSenseMode()=>Not Support CoolSense On Fanless System"), LoggingLevel.Information);
-                        mode = -1;
+                        mode = WmiConstants.CsError;
                         int i = 0;
                         foreach (byte b in data)
                         {
@@ -465,7 +465,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                 {
                     // Wrong CoolSense support data
                     LoggingHelper.Log(String.Format("GetCoolSenseMode()=>Not Support Accelerometer"), LoggingLevel.Information);
-                    mode = -1;
+                    mode = WmiConstants.CsError;
                     int i = 0;
                     foreach (byte b in data)
                     {
@@ -474,17 +474,17 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                     }
                 }
             }
-            else if (returnCode == 4)
+            else if (returnCode == WmiConstants.ReturnCodeInvalidCommandType)
             {
                 // Not support CoolSense
                 LoggingHelper.Log("GetCoolSenseMode()=>Not Support CoolSense", LoggingLevel.Information);
-                mode = -1;
+                mode = WmiConstants.CsError;
             }
             else
             {
                 // Invalid CoolSense data
                 LoggingHelper.Log("GetCoolSenseMode()=>Invalid CoolSense Data", LoggingLevel.Critical);
-                mode = -1;
+                mode = WmiConstants.CsError;
             }
             return mode;
         }
@@ -501,11 +501,11 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             // Get current CoolSense mode
             var t = Task.Run(async () =>
             {
-                int commandType = 1;   // 1: Command Read
-                int command = 0x2C;    // CoolSense command = 0x2C
+                int commandType = WmiConstants.CommandRead;
+                int command = WmiConstants.CoolSenseCommand;
                 int inputDataSize = 0;
                 byte[] inputData = null;
-                int returnDataSize = 4;        // Response-> returnDataSize(1byte) + CoolSenseOption(4byte)
+                int returnDataSize = WmiConstants.CoolSenseDataSize; // Response-> returnDataSize(1byte) + CoolSenseOption(4byte)
 
                 JObject result = null;
                 try
@@ -533,14 +533,14 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                 byte[] returnData = t.Result["returnData"].ToObject<byte[]>();
 
                 // Check bit0 is zero, if zero indicates: Bios not supported CoolSense, Hardware not supported CoolSense
-                if ((returnData[0] & 0x01) != 0)
+                if ((returnData[0] & WmiConstants.CsAccelerometerFlag) != 0)
                 {
                     // Set CoolSense mode
                     var t1 = Task.Run(async () =>
                     {
-                        int commandType = 2;    // 2: Command Write
-                        int command = 0x2C;     // CoolSense command = 0x2C
-                        int inputDataSize = 4;
+                        int commandType = WmiConstants.CommandWrite;
+                        int command = WmiConstants.CoolSenseCommand;
+                        int inputDataSize = WmiConstants.CoolSenseDataSize;
                         // inputData refers to the same array as returnData. The edits below
                         // therefore also change returnData, and the catch block logs the modified
                         // bytes, not the values that were read.
@@ -557,7 +557,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                             inputData[1] = (byte)CoolSenseMode.Disable;
                             inputData[2] = 0;
                         }
-                        int returnDataSize = 4;       // Response-> returnDataSize(1byte) + CoolSenseOption(4byte)
+                        int returnDataSize = WmiConstants.CoolSenseDataSize; // Response-> returnDataSize(1byte) + CoolSenseOption(4byte)
 
                         JObject result1= null;
                         try
@@ -611,7 +611,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
                     rc = false;
                 }
             }
-            else if (returnCode == 4)
+            else if (returnCode == WmiConstants.ReturnCodeInvalidCommandType)
             {
                 // Not support CoolSense
                 LoggingHelper.Log(String.Format("SetCoolSenseMode({0})=> Not Support CoolSense", mode), LoggingLevel.Information);
@@ -705,11 +705,11 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
 
             var t = Task.Run(async () =>
             {
-                int commandType = 1;   // 1: Command Read
-                int command = 0x10;    // BornOn Date command = 0x10
+                int commandType = WmiConstants.CommandRead;
+                int command = WmiConstants.ReadBornOnDateCommand;
                 int inputDataSize = 0;
                 byte[] inputData = null;
-                int returnDataSize = 128; // Response-> returnDataSize(1byte) + BornOnDate(128inputDataSize)
+                int returnDataSize = WmiConstants.BornOnDateDataSize; // Response-> returnDataSize(1byte) + BornOnDate(128inputDataSize)
 
                 JObject result = null;
                 try
@@ -737,7 +737,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
             }
 
 
-            if (t.Result["returnCode"].ToObject<int>() != 0)
+            if (t.Result["returnCode"].ToObject<int>() != WmiConstants.ReturnCodeSuccess)
             {
                 return "";
             }
@@ -832,7 +832,7 @@ namespace MIRIVO.Cross.CommonLib.SysInfoHsaClient.Wmi
         public async Task<int> BiosWmiCmd_Set(int command, int commandType, byte[] inputData)
         {
             int returnDataSize = 0;
-            int returnCode = -1;
+            int returnCode = WmiConstants.HsaError;
                        
             try
             {
