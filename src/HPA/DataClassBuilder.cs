@@ -156,12 +156,12 @@ namespace MIRIVO.Cross.CommonLib.HPA
                 nameof(Mirivo.EventPar4), nameof(Mirivo.EventPar5), nameof(Mirivo.EventPar6)
             };
             var i = 0;
-            var tProperties = t.GetType();
+            var mirivoType = t.GetType();
             // More than six elements runs past parmNames and throws ArgumentOutOfRangeException; a
             // null array throws before any slot is set.
             foreach (var parm in parms)
             {
-                if (parm != null) tProperties.GetProperty(parmNames[i]).SetValue(t, parm);
+                if (parm != null) mirivoType.GetProperty(parmNames[i]).SetValue(t, parm);
 
                 ++i;
             }
@@ -171,7 +171,7 @@ namespace MIRIVO.Cross.CommonLib.HPA
             var nullData = HpaEventParms.NullData.ToString();
             for (int j = i; j < parmNames.Count; ++j)
             {
-                tProperties.GetProperty(parmNames[j]).SetValue(t, nullData);
+                mirivoType.GetProperty(parmNames[j]).SetValue(t, nullData);
             }
             
 
